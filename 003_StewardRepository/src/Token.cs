@@ -1,0 +1,11 @@
+using System;
+
+namespace Steward.Repository
+{
+    public class Token
+    {
+        public String access_token { get; set; }
+    }
+
+
+}
