@@ -44,4 +44,34 @@ namespace Steward.Repository
             return ((ConnectionElement)element).Name;
         }
     }
+
+    //One database connection: the host name (the key) or merchant ID that chooses it.
+    public class ConnectionElement : ConfigurationElement
+    {
+        [ConfigurationProperty("name", IsKey = true, IsRequired = true)]
+        public string Name
+        {
+            get { return (string)base["name"]; }
+        }
+        [ConfigurationProperty("merchantID")]
+        public string MerchantID
+        {
+            get { return (string)base["merchantID"]; }
+        }
+        [ConfigurationProperty("username")]
+        public string Username
+        {
+            get { return (string)base["username"]; }
+        }
+        [ConfigurationProperty("password")]
+        public string Password
+        {
+            get { return (string)base["password"]; }
+        }
+        [ConfigurationProperty("database")]
+        public string Database
+        {
+            get { return (string)base["database"]; }
+        }
+    }
 }

@@ -55,7 +55,7 @@ namespace Steward.Repository
         public MySqlConnection GetConnection(string host)
         {
             MySqlConnection conn;
-            string connStr = "server=localhost;uid=steward;pwd=<password>;database=db_steward;CharSet=utf8;";
+            string connStr = GetConnectionString(host);
 
             try
             {

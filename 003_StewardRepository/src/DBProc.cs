@@ -167,7 +167,7 @@ namespace Steward.Repository
 
         public DataTable GetAllBuildings(int User_ID)
         {
-            DataSet ds = REST_DB.Instance().GetReport(Report.vBuildingList, null);
+            DataSet ds = REST_DB.Instance().GetReport(Report.BuildingsVM, null);
             DataTable dtl = ds.Tables[0];
             
             if (fListBuildings == null)
@@ -243,7 +243,7 @@ namespace Steward.Repository
             Dictionary<string, object> dict = new Dictionary<string, object>();
 
             dict.Add("_ID", BFC_ID); dict.Add("_AddAmount", addAmount); dict.Add("_PaymentDate", date);
-            dict.Add("_Source_ID", Source.Cash);
+            dict.Add("_Source_ID", Source.ManualPayment);
 
             return REST_DB.Instance().RunProc(Proc.PayLoan, dict);
         }

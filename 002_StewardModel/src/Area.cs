@@ -1,0 +1,7 @@
+namespace Steward.Model
+{
+    public class Area : BaseEntity
+    {
+        public string Name { get; set; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace Steward.Model
+{
+    public class Deliverer : BaseEntity
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace Steward.Model
+{
+    public enum Proc
+    {
+        StrikeBalance,
+        RestorePeriod,
+        PayExpense,
+        PayLoan
+    }
+}
