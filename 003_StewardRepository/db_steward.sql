@@ -37,3 +37,12 @@ CREATE PROCEDURE PayExpense(_ID int, _AddAmount double, _PaymentDate datetime)
     UPDATE Expense SET PaidAmount = ifnull(PaidAmount, 0) + _AddAmount, PaymentDate = _PaymentDate WHERE ID = _ID;
 CREATE PROCEDURE PayLoan(_ID int, _AddAmount double, _PaymentDate datetime, _Source_ID int)
     INSERT INTO LoanCash (Loan_ID, Debit, Credit, Date, Source_ID) VALUES (_ID, 0, _AddAmount, _PaymentDate, _Source_ID);
+
+CREATE FUNCTION GetSysdate() RETURNS datetime RETURN now();
+-- One row per ApartmentCash entry: NewExpFlag marks an entry of the month before the building's active period.
+CREATE VIEW vMonthlyDuties_AC_v2 AS
+SELECT A.ID, A.ClientNumber, AC.Fund, AC.Name, AC.Debit - AC.Credit Amount, P.Period,
+    AC.Date >= P.Period - INTERVAL 1 MONTH AND AC.Date < P.Period NewExpFlag
+FROM ApartmentCash AC
+JOIN Apartment A ON A.ID = AC.Apartment_ID
+JOIN Periods P ON P.Building_ID = A.Building_ID AND P.Active;
