@@ -108,17 +108,20 @@ namespace Steward.Repository
         public int IUD_Entity(BaseEntity entity)
         {
             Type t = entity.GetType();
-            IEnumerable<string> names = Columns(t).Select(p => p.Name).Where(n => n != "ID");
+            List<PropertyInfo> columns = Columns(t).ToList();
+            List<string> names = columns.Select(p => p.Name).Where(n => n != "ID").ToList();
+            string sql;
+            if (entity.ID == 0)
+                sql = "INSERT INTO " + t.Name + " (" + string.Join(", ", names)
+                    + ") VALUES (" + string.Join(", ", names.Select(n => "@" + n)) + ")";
+            else if (entity.Deleted)
+                sql = "DELETE FROM " + t.Name + " WHERE ID = @ID";
+            else
+                sql = "UPDATE " + t.Name + " SET ID = @ID" + string.Concat(names.Select(n => ", " + n + " = @" + n)) + " WHERE ID = @ID";
             using (MySqlConnection conn = Connect())
             {
-                MySqlCommand cmd = new MySqlCommand("UPDATE " + t.Name + " SET ID = @ID"
-                    + string.Concat(names.Select(n => ", " + n + " = @" + n)) + " WHERE ID = @ID", conn);
-                if (entity.ID == 0)
-                    cmd.CommandText = "INSERT INTO " + t.Name + " (" + string.Join(", ", names)
-                        + ") VALUES (" + string.Join(", ", names.Select(n => "@" + n)) + ")";
-                else if (entity.Deleted)
-                    cmd.CommandText = "DELETE FROM " + t.Name + " WHERE ID = @ID";
-                foreach (PropertyInfo p in Columns(t))
+                MySqlCommand cmd = new MySqlCommand(sql, conn);
+                foreach (PropertyInfo p in columns)
                     cmd.Parameters.AddWithValue("@" + p.Name, p.GetValue(entity));
                 cmd.ExecuteNonQuery();
                 if (entity.ID == 0)
