@@ -84,6 +84,9 @@ namespace Steward.Tests
             DataRow row = db.GetAllBuildings(0).Select("ID = " + b.ID).Single();
             Assert.Equal("Център", row["Area"]);
             Assert.Equal("Център, " + b.Address, db.GetListBuildings().Single(c => c.ID == b.ID).Name);
+            NewBuilding(area.ID);
+            DataTable report = REST_DB.Instance().GetReport(Report.BuildingsVM, new Dictionary<string, object> { { "ID", b.ID } }).Tables[0];
+            Assert.Equal(b.ID, Convert.ToInt32(report.Rows.Cast<DataRow>().Single()["ID"]));
         }
 
         [Fact]

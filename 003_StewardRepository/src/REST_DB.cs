@@ -166,7 +166,14 @@ namespace Steward.Repository
             DataSet ds = new DataSet();
             using (MySqlConnection conn = Connect())
             {
-                new MySqlDataAdapter("SELECT * FROM " + report, conn).Fill(ds);
+                // each parameter keeps the report's rows whose column of that name holds its value
+                MySqlDataAdapter da = new MySqlDataAdapter("SELECT * FROM " + report + " WHERE TRUE", conn);
+                foreach (KeyValuePair<string, object> p in parameters ?? new Dictionary<string, object>())
+                {
+                    da.SelectCommand.CommandText += " AND " + p.Key + " = @" + p.Key;
+                    da.SelectCommand.Parameters.AddWithValue("@" + p.Key, p.Value);
+                }
+                da.Fill(ds);
             }
             return ds;
         }
