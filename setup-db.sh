@@ -5,4 +5,4 @@ dpkg -s mariadb-server >/dev/null 2>&1 || (apt-get update && DEBIAN_FRONTEND=non
 service mariadb start
 mariadb -e "DROP DATABASE IF EXISTS db_steward; CREATE DATABASE db_steward CHARACTER SET utf8mb4;
 CREATE USER IF NOT EXISTS steward@localhost IDENTIFIED BY 'steward'; GRANT ALL ON db_steward.* TO steward@localhost;"
-mariadb db_steward < 003_StewardRepository/db_steward.sql
+mariadb db_steward < Steward.Repository/db_steward.sql
