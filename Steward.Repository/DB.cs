@@ -20,19 +20,14 @@ namespace Steward.Repository
 
         private string GetConnectionString(string host_or_merchant)
         {
-            string[] hosts;
-
-            hosts = host_or_merchant.Split('.');
+            string[] hosts = host_or_merchant.Split('.');
             try
             {
                 foreach (ConnectionElement cel in Connections.GetConnections())
                 {
                     if (String.Compare(hosts[0], cel.Name) == 0 || String.Compare(hosts[0], cel.MerchantID) == 0)
                     {
-                        string user = cel.Username;
-                        string pass = cel.Password;
-                        string database = cel.Database;
-                        return string.Format("server=localhost;uid={0};pwd={1};database={2};CharSet=utf8;", user, pass, database);
+                        return string.Format("server=localhost;uid={0};pwd={1};database={2};CharSet=utf8;", cel.Username, cel.Password, cel.Database);
                     }
                 }
                 throw new ApplicationException("Няма конфигурирана база данни.");
