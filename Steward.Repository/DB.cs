@@ -64,7 +64,7 @@ namespace Steward.Repository
                 {
                     case 0:
                         throw new ApplicationException("Въведените данни за достъп до базата са грешни.");
-                    case 1042:
+                    case (int)MySqlErrorCode.UnableToConnectToHost:
                         throw new ApplicationException("Няма връзка с базата данни.");
                     default:
                         throw new ApplicationException(e.Message);

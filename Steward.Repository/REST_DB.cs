@@ -188,7 +188,7 @@ namespace Steward.Repository
                     if (amounts[fund] == 0)
                         continue;
                     MySqlCommand cmd = new MySqlCommand("INSERT INTO ApartmentCash (Apartment_ID, Name, Fund, Debit, Credit, Date, Source_ID)"
-                        + " VALUES (@Apartment_ID, 'Плащане', @Fund, 0, @Credit, now(), 2)", conn);
+                        + " VALUES (@Apartment_ID, 'Плащане', @Fund, 0, @Credit, now(), " + (int)Source.ManualPayment + ")", conn);
                     cmd.Parameters.AddWithValue("@Apartment_ID", pay.Apartment_ID);
                     cmd.Parameters.AddWithValue("@Fund", fund);
                     cmd.Parameters.AddWithValue("@Credit", amounts[fund]);
