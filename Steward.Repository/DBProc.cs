@@ -41,12 +41,12 @@ namespace Steward.Repository
 
         public Expense GetExpense(int expenseID)
         {
-            Expense ll = REST_DB.Instance().GetItemByID<Expense>(expenseID);
-            foreach (CustomDuties cd in ll.CustomDuties)
+            Expense expense = REST_DB.Instance().GetItemByID<Expense>(expenseID);
+            foreach (CustomDuties cd in expense.CustomDuties)
             {
                 cd.InitMD5();
             }
-            return ll;
+            return expense;
         }
 
         public LoanCash GetLoanCashByID(int loanCashID)
