@@ -10,31 +10,31 @@ namespace Steward.Tests
 {
     public class DutiesTests
     {
-        private readonly DBProc db = DBProc.Instance();
-        private readonly DateTime period = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1);
-        private readonly Apartment apartment;
+        private readonly DBProc fDB = DBProc.Instance();
+        private readonly DateTime fPeriod = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1);
+        private readonly Apartment fApartment;
 
         // a client's apartment and loan in a building whose active period began this month, with charges and payments
         public DutiesTests()
         {
             Building b = RepositoryTests.NewBuilding();
-            apartment = new Apartment { Building_ID = b.ID, ClientNumber = "K" + b.ID, Family = "Иванови", ApartNumber = "5" };
-            db.IU_Apartments(new[] { apartment });
-            Loan loan = new Loan { ClientNumber = apartment.ClientNumber, Name = "Гараж", Fund = 1, Active = true };
-            db.IU_Building(b, new BuildingFeeCharacteristics[0], new[] { loan }, new BuildingDeliverer[0]);
-            db.IU_LoanCash(new LoanCash { Loan_ID = loan.ID, Debit = 20, Date = period.AddMonths(-1).AddDays(2), Source_ID = 4 });
-            db.StrikeBalance(b.ID, period.AddMonths(-1));
-            Charge(0, "Вода", 30, period.AddMonths(-1).AddDays(4));
-            Charge(0, "Ток", 10, period.AddMonths(-3));
-            Charge(1, "Ремонт", 40, period.AddMonths(-1).AddDays(4));
-            db.PayApartment(new Pay_Apartment { Apartment_ID = apartment.ID, Amount0 = 5 });
-            db.PayLoan(loan.ID, 8, DateTime.Now);
+            fApartment = new Apartment { Building_ID = b.ID, ClientNumber = "K" + b.ID, Family = "Иванови", ApartNumber = "5" };
+            fDB.IU_Apartments(new[] { fApartment });
+            Loan loan = new Loan { ClientNumber = fApartment.ClientNumber, Name = "Гараж", Fund = 1, Active = true };
+            fDB.IU_Building(b, new BuildingFeeCharacteristics[0], new[] { loan }, new BuildingDeliverer[0]);
+            fDB.IU_LoanCash(new LoanCash { Loan_ID = loan.ID, Debit = 20, Date = fPeriod.AddMonths(-1).AddDays(2), Source_ID = 4 });
+            fDB.StrikeBalance(b.ID, fPeriod.AddMonths(-1));
+            Charge(0, "Вода", 30, fPeriod.AddMonths(-1).AddDays(4));
+            Charge(0, "Ток", 10, fPeriod.AddMonths(-3));
+            Charge(1, "Ремонт", 40, fPeriod.AddMonths(-1).AddDays(4));
+            fDB.PayApartment(new Pay_Apartment { Apartment_ID = fApartment.ID, Amount0 = 5 });
+            fDB.PayLoan(loan.ID, 8, DateTime.Now);
         }
 
         private void Charge(int fund, string name, double amount, DateTime date)
         {
             RepositoryTests.Scalar(string.Format("INSERT INTO ApartmentCash (Apartment_ID, Name, Fund, Debit, Credit, Date, Source_ID) VALUES ({0}, '{1}', {2}, {3}, 0, '{4:yyyy-MM-dd}', 1)",
-                apartment.ID, name, fund, amount, date));
+                fApartment.ID, name, fund, amount, date));
         }
 
         private DataTable Run(string query, string parameter, object value)
@@ -52,7 +52,7 @@ namespace Steward.Tests
         [Fact]
         public void ActualDutiesGiveTheClientsDebtsPerFund()
         {
-            DataTable dt = Run(DB_Views.vActualDuties, "@pClientNumber", apartment.ClientNumber);
+            DataTable dt = Run(DB_Views.vActualDuties, "@pClientNumber", fApartment.ClientNumber);
             Assert.Equal(new[] { "Гараж:0:0:12:20", "Иванови:35:30:40:40" },
                 dt.Rows.Cast<DataRow>().Select(r => string.Join(":", r["Family"], r["Fund0"], r["NFund0"], r["Fund1"], r["NFund1"])).OrderBy(s => s));
         }
@@ -60,10 +60,10 @@ namespace Steward.Tests
         [Fact]
         public void MonthlyDutiesGiveTheApartmentsChargesAndTotals()
         {
-            DataTable dt = Run(DB_Views.vMonthlyDuties, "@pID", apartment.ID);
+            DataTable dt = Run(DB_Views.vMonthlyDuties, "@pID", fApartment.ID);
             Assert.Equal(new[] { "Режийни:Предишни задължения:5", "Режийни:Вода:30", "Режийни:Общо:35", "Ремонти:Ремонт:40", "Ремонти:Общо:40" },
                 dt.Rows.Cast<DataRow>().Select(r => string.Join(":", r["Fund"], r["Name"], r["Amount"])));
-            Assert.All(dt.Rows.Cast<DataRow>(), r => Assert.Equal(period, r["Period"]));
+            Assert.All(dt.Rows.Cast<DataRow>(), r => Assert.Equal(fPeriod, r["Period"]));
         }
     }
 }
