@@ -22,7 +22,7 @@ namespace Steward.Tests
             fDB.IU_Apartments(new[] { fApartment });
             Loan loan = new Loan { ClientNumber = fApartment.ClientNumber, Name = "Гараж", Fund = 1, Active = true };
             fDB.IU_Building(b, new BuildingFeeCharacteristics[0], new[] { loan }, new BuildingDeliverer[0]);
-            fDB.IU_LoanCash(new LoanCash { Loan_ID = loan.ID, Debit = 20, Date = fPeriod.AddMonths(-1).AddDays(2), Source_ID = 4 });
+            fDB.IU_LoanCash(new LoanCash { Loan_ID = loan.ID, Debit = 20, Date = fPeriod.AddMonths(-1).AddDays(2), Source_ID = (int)Source.Loan });
             fDB.StrikeBalance(b.ID, fPeriod.AddMonths(-1));
             Charge(0, "Вода", 30, fPeriod.AddMonths(-1).AddDays(4));
             Charge(0, "Ток", 10, fPeriod.AddMonths(-3));

@@ -153,7 +153,7 @@ namespace Steward.Tests
         {
             Loan loan = new Loan { Name = "Гараж", Active = true };
             REST_DB.Instance().IUD_Entity(loan);
-            int id = fDB.IU_LoanCash(new LoanCash { Loan_ID = loan.ID, Debit = 50, Date = new DateTime(2026, 11, 1), Source_ID = 4 });
+            int id = fDB.IU_LoanCash(new LoanCash { Loan_ID = loan.ID, Debit = 50, Date = new DateTime(2026, 11, 1), Source_ID = (int)Source.Loan });
             Assert.Equal(50, fDB.GetLoanCashByID(id).Debit);
 
             Assert.True(fDB.PayLoan(loan.ID, 20, new DateTime(2026, 11, 20)));
